@@ -18,10 +18,10 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
             // list rather than null.
             var results = new List<LogEntry>();
 
-            SkinnedMeshRenderer[] skinnedMeshRenderers = DebugLogDataHelper.GetAllComponentsInScene<SkinnedMeshRenderer>();
+            List<SkinnedMeshRenderer> skinnedMeshRenderers = DebugLogDataHelper.GetAllComponentsInScene<SkinnedMeshRenderer>();
 
-            // The length test only skips the loop; an empty array would add nothing either way.
-            if (skinnedMeshRenderers.Length != 0) {
+            // The length test only skips the loop; an empty list would add nothing either way.
+            if (skinnedMeshRenderers.Count != 0) {
                 foreach (var smr in skinnedMeshRenderers) {
                     Renderer renderer = smr.GetComponent<Renderer>();
 
