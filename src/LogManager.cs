@@ -125,15 +125,13 @@ namespace ALVERIX.VketCloudSDK.DebugLog
 
         public void OnEditorUpdate()
         {
-            // Runs every editor update; while compiling, logs are cleared but group counts are
-            // left as they were.
+            // Runs every editor update; while compiling, logs and every count are cleared.
             if (EditorApplication.isCompiling)
             {
                 UnityEngine.Debug.ClearDeveloperConsole();
                 Logs.Clear();
-                LogCount = 0;
-                WarningCount = 0;
-                ErrorCount = 0;
+                UpdateLogCounts();
+                UpdateLogGroupCounts();
             }
         }
         /// <summary>
