@@ -41,11 +41,11 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                 // FindObjectsOfType returns active objects only, so inactive duplicates are not
                 // compared.
                 var components = Object.FindObjectsOfType(target) as Component[];
-                // An object with two listed components is added twice and will report its own name
-                // as a duplicate.
                 collectedComponents.AddRange(components.Select(component => component.gameObject));
             }
+            // An object with two listed components is collected twice, so each object is kept once.
             var duplicatedItemGroups = collectedComponents
+                .Distinct()
                 .GroupBy(obj => obj.name);
             
             foreach (var grouping in duplicatedItemGroups)

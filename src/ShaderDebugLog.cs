@@ -47,9 +47,8 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                                 TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_ShaderNotSupportedMessage"),
                                 TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_ShaderNotSupportedHint"),
                                 System.DateTime.Now, material, shader);
-                            // Keeps out a second entry for a material used by several renderers,
-                            // assuming LogEntry equality compares its content.
-                            if (!result.Contains(newEntry))
+                            // Keeps out a second entry for a material used by several renderers.
+                            if (!result.Any(entry => entry.ErrorObject == material))
                             {
                                 result.Add(newEntry);
                             }

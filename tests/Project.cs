@@ -87,6 +87,23 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
             return Console.Logs.Where(entry => entry.Message == TranslationDatabase.GetTranslation(messageKey)).ToList();
         }
 
+        public static string T(string key)
+        {
+            return TranslationDatabase.GetTranslation(key);
+        }
+
+        /// <summary>
+        /// The single entry with that message key, checked for its type, group, hint and object;
+        /// entries made with the stack-trace constructors carry their hint there.
+        /// </summary>
+        public static LogEntry Single(string messageKey, LogType type, LogGroup group, string hint, UnityEngine.Object errorObject = null)
+        {
+            var entry = Assert.Single(Entries(messageKey));
+            Assert.Equal((type, group, hint), (entry.LogType, entry.LogGroup, entry.Hint ?? entry.StackTrace));
+            Assert.Same(errorObject, entry.ErrorObject);
+            return entry;
+        }
+
         public static GameObject Object(string name, GameObject parent = null)
         {
             var gameObject = new GameObject(name);
