@@ -975,8 +975,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
 
             // Worldオブジェクト配下のHEOファイルサイズをfilenameフィールド（HEOField）とheoOrVrmフィールド（HEOObject）から取得
             var heoSizeFilenameOnly = GetWorldObjectHeoFilenameOnlySize(); // HEOFieldのfilenameからのみ
-            // GetWorldObjectHeoFileSize also adds HEOField filenames, so HEOField files that pass
-            // both filters are counted in both terms of this sum.
             var heoSizeHeoOrVrmOnly = GetWorldObjectHeoFileSize(worldObject); // HEOObjectのheoOrVrmからのみ
             var worldHeoSizeMB = heoSizeFilenameOnly + heoSizeHeoOrVrmOnly;
 
@@ -1045,8 +1043,8 @@ namespace ALVERIX.VketCloudSDK.DebugLog
             {
                 // Worldオブジェクト配下のHEOObjectコンポーネントから検索
                 var heoObjects = worldObject.GetComponentsInChildren<HEOObject>(true);
-                // Both HEOObject references and HEOField filenames under World are summed here.
-                // Callers that also add the filename-only total may count HEOField files twice.
+                // Only HEOObject references are summed here; HEOField filenames are the
+                // filename-only total's.
                 Debug.Log($"[World HEO Debug] HEOObject検索開始 - HEOObject総数: {heoObjects?.Length ?? 0}");
 
                 if (heoObjects != null)
@@ -1075,47 +1073,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                         if (heoFileSize > 0)
                         {
                             heoFileFoundCount++;
-                            totalSize += heoFileSize;
-                        }
-                    }
-                }
-
-                // Worldオブジェクト配下のHEOFieldコンポーネントも検索
-                var heoFields = worldObject.GetComponentsInChildren<HEOField>(true);
-                Debug.Log($"[World HEO Debug] HEOField検索開始 - HEOField総数: {heoFields?.Length ?? 0}");
-
-                if (heoFields != null)
-                {
-                    foreach (var heoField in heoFields)
-                    {
-                        if (heoField == null) continue;
-
-                        Debug.Log(
-                            $"[World HEO Debug] HEOField検査: {heoField.gameObject.name}, アクティブ: {heoField.gameObject.activeSelf}");
-
-                        // activeSelf is tested here, while the filename-only total tests
-                        // activeInHierarchy.
-                        if (!heoField.gameObject.activeSelf) continue;
-
-                        // fieldとfilenamesが設定されていない場合は処理しない
-                        if (heoField.field == null)
-                        {
-                            Debug.Log($"[World HEO Debug] HEOField.fieldがnullです: {heoField.gameObject.name}");
-                            continue;
-                        }
-
-                        Debug.Log($"[World HEO Debug] filenameチェック: '{heoField.field.filename}'");
-                        if (string.IsNullOrEmpty(heoField.field.filename)) continue;
-
-                        heoFieldCount++;
-
-                        var heoFilePath = GetHeoFilePath(heoField.field.filename);
-                        if (!string.IsNullOrEmpty(heoFilePath))
-                        {
-                            heoFileFoundCount++;
-                            var heoFileSize = GetHeoFileSizeByPath(heoFilePath);
-                            Debug.Log(
-                                $"[World HEO Debug] HEOファイル(filename): {heoField.field.filename}, サイズ: {heoFileSize} bytes ({FormatBytesToMB(heoFileSize)}MB)");
                             totalSize += heoFileSize;
                         }
                     }
