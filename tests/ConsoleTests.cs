@@ -56,6 +56,18 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
         }
 
         [Fact]
+        public void ExceptionsCountAsErrorsAndAssertsInNoSeverity()
+        {
+            OpenScene();
+
+            Console.UnknownLogMessageReceived("thrown", "at Main ()", LogType.Exception);
+            Console.UnknownLogMessageReceived("failed", "at Main ()", LogType.Assert);
+            Debug.LogError("broken");
+
+            Assert.Equal((3, 0, 0, 2, 3), (Console.AllLogCount, Console.LogCount, Console.WarningCount, Console.ErrorCount, Console.UnknownCount));
+        }
+
+        [Fact]
         public void FifteenRepeatsOfAMessageLeaveTen()
         {
             OpenScene();

@@ -192,7 +192,6 @@ namespace UnityEditor
         Automatic = -1,
         RGB24 = 3,
         RGBA32 = 4,
-        DXT1 = 10,
         DXT5 = 12,
         ETC2_RGBA8 = 47,
     }

@@ -111,7 +111,6 @@ namespace UnityEditor
         StandaloneWindows = 5,
         Android = 13,
         StandaloneWindows64 = 19,
-        WebGL = 20,
     }
 
     /// <summary>

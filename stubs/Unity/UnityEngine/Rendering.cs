@@ -263,7 +263,6 @@ namespace UnityEngine
     /// </summary>
     public enum ColorSpace
     {
-        Uninitialized = -1,
         Gamma = 0,
         Linear = 1,
     }
