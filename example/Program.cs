@@ -60,6 +60,7 @@ namespace ALVERIX.VketCloudSDK.Example
             {
                 ("Project folder size (MB)", () => SceneSizeReader.GetTotalAssetSize()),
                 ("Project folder size (bytes)", () => SceneSizeReader.CalcFolderSize(project)),
+                ("Assets folder size (bytes)", () => SceneSizeReader.GetDirectrySize(new DirectoryInfo("Assets"))),
                 ("Scene memory (MB)", () => SceneSizeReader.GetTotalSceneMemorySize()),
                 ("Cube texture path", () => SceneSizeReader.GetFullPath(cube.mainTexture)),
                 ("Cube texture file (bytes)", () => SceneSizeReader.GetFileSize(cube.mainTexture)),
