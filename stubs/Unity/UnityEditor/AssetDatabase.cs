@@ -146,7 +146,7 @@ namespace UnityEditor
     /// </summary>
     public class TextureImporter : AssetImporter
     {
-        private readonly TextureImporterPlatformSettings defaultSettings = new TextureImporterPlatformSettings { name = "DefaultTexturePlatform" };
+        private readonly TextureImporterPlatformSettings defaultSettings = new TextureImporterPlatformSettings();
         private readonly Dictionary<string, TextureImporterPlatformSettings> platformSettings = new Dictionary<string, TextureImporterPlatformSettings>();
 
         public TextureImporterCompression textureCompression { get; set; } = TextureImporterCompression.Compressed;
@@ -165,7 +165,7 @@ namespace UnityEditor
         {
             if (!platformSettings.TryGetValue(platform, out var settings))
             {
-                settings = new TextureImporterPlatformSettings { name = platform };
+                settings = new TextureImporterPlatformSettings();
                 platformSettings.Add(platform, settings);
             }
             return settings;
@@ -177,8 +177,6 @@ namespace UnityEditor
     /// </summary>
     public class TextureImporterPlatformSettings
     {
-        public string name { get; set; }
-
         public bool overridden { get; set; }
 
         public TextureImporterFormat format { get; set; } = TextureImporterFormat.Automatic;
