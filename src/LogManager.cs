@@ -320,6 +320,8 @@ namespace ALVERIX.VketCloudSDK.DebugLog
             {
                 Logs.Remove(log);
             }
+            UpdateLogCounts();
+            UpdateLogGroupCounts();
         }
 
         /// <summary>
@@ -364,6 +366,8 @@ namespace ALVERIX.VketCloudSDK.DebugLog
             {
                 Logs.Remove(log);
             }
+            UpdateLogCounts();
+            UpdateLogGroupCounts();
         }
 
         private bool AreLogsSimilar(LogEntry log1, LogEntry log2)

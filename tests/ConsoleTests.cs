@@ -76,6 +76,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
             {
                 Debug.Log("again");
             }
+            Assert.Equal((10, 10, 10), (Console.AllLogCount, Console.LogCount, Console.UnknownCount));
             Debug.Log("once");
 
             Assert.Equal(10, Console.Logs.Count(entry => entry.Message == "again"));
