@@ -1,7 +1,5 @@
 using System;
-using System.Buffers.Binary;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -109,8 +107,8 @@ namespace ALVERIX.VketCloudSDK.Example
             var cube = Child("Cube", field);
             cube.AddComponent<MeshFilter>().sharedMesh = new Mesh { triangles = new int[36] };
             var material = new Material(Shader.Find("Standard"));
-            material.mainTexture = Texture("Assets/Textures/brick.png", 512);
-            material.SetTexture("_BumpMap", Texture("Assets/Textures/brick_normal.png", 256));
+            material.mainTexture = Asset(new Texture2D(512, 512, UnityEngine.TextureFormat.RGBA32, false), "Assets/Textures/brick.png", 384 * 1024);
+            material.SetTexture("_BumpMap", Asset(new Texture2D(256, 256, UnityEngine.TextureFormat.RGBA32, false), "Assets/Textures/brick_normal.png", 96 * 1024));
             cube.AddComponent<MeshRenderer>().sharedMaterials = new[] { material };
 
             var statue = Child("Statue", world).AddComponent<HEOObject>();
@@ -158,60 +156,6 @@ namespace ALVERIX.VketCloudSDK.Example
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, new byte[size]);
-        }
-
-        /// <summary>
-        /// A square RGB PNG of noise, imported as RGBA32.
-        /// </summary>
-        private static Texture2D Texture(string path, int size)
-        {
-            var raw = new byte[size * (size * 3 + 1)];
-            new System.Random(size).NextBytes(raw);
-            for (var row = 0; row < size; row++)
-            {
-                raw[row * (size * 3 + 1)] = 0;
-            }
-            var pixels = new MemoryStream();
-            using (var zlib = new ZLibStream(pixels, CompressionLevel.Fastest, true))
-            {
-                zlib.Write(raw);
-            }
-            var header = new byte[13];
-            BinaryPrimitives.WriteInt32BigEndian(header, size);
-            BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), size);
-            header[8] = 8;
-            header[9] = 2;
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using (var file = File.Create(path))
-            {
-                file.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-                WriteChunk(file, "IHDR", header);
-                WriteChunk(file, "IDAT", pixels.ToArray());
-                WriteChunk(file, "IEND", new byte[0]);
-            }
-            var texture = new Texture2D(size, size, UnityEngine.TextureFormat.RGBA32, false);
-            AssetDatabase.CreateAsset(texture, path);
-            return texture;
-        }
-
-        private static void WriteChunk(Stream file, string type, byte[] body)
-        {
-            var chunk = Encoding.ASCII.GetBytes(type).Concat(body).ToArray();
-            var number = new byte[4];
-            BinaryPrimitives.WriteInt32BigEndian(number, body.Length);
-            file.Write(number);
-            file.Write(chunk);
-            var crc = 0xFFFFFFFFu;
-            foreach (var b in chunk)
-            {
-                crc ^= b;
-                for (var bit = 0; bit < 8; bit++)
-                {
-                    crc = (crc >> 1) ^ (0xEDB88320u & (uint)-(int)(crc & 1));
-                }
-            }
-            BinaryPrimitives.WriteUInt32BigEndian(number, ~crc);
-            file.Write(number);
         }
     }
 }

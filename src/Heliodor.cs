@@ -9,12 +9,11 @@ namespace HEOExporter
     public static class HEOComponent
     {
         /// <summary>
-        /// What a collider blocks: everything, or only the player or the camera.
+        /// What a collider blocks: everything, or only the camera.
         /// </summary>
         public enum EHEOColliderType
         {
             ALL_COLLIDER,
-            PLAYER_COLLIDER,
             CAMERA_COLLIDER,
         }
     }

@@ -1036,7 +1036,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         {
             var totalSize = 0L;
             var heoObjectCount = 0;
-            var heoFieldCount = 0;
             var heoFileFoundCount = 0;
 
             try
@@ -1079,7 +1078,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                 }
 
                 Debug.Log(
-                    $"[World HEO Debug] 検索結果 - HEOObjectの数: {heoObjectCount}, HEOFieldの数: {heoFieldCount}, 有効なHEOファイル数: {heoFileFoundCount}, 総容量: {FormatBytesToMB(totalSize)}MB");
+                    $"[World HEO Debug] 検索結果 - HEOObjectの数: {heoObjectCount}, 有効なHEOファイル数: {heoFileFoundCount}, 総容量: {FormatBytesToMB(totalSize)}MB");
             }
             catch (Exception e)
             {

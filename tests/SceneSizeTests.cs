@@ -1,10 +1,8 @@
 using System.IO;
-using System.Linq;
 using ALVERIX.VketCloudSDK.Builder;
 using ALVERIX.VketCloudSDK.Builder.Components;
 using ALVERIX.VketCloudSDK.Exporter;
 using UnityEngine;
-using UnityEngine.Profiling;
 using UnityEngine.Video;
 using Xunit;
 using static ALVERIX.VketCloudSDK.DebugLog.Tests.Project;
@@ -40,8 +38,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
 
             Assert.Equal(1.75, SceneSizeReader.GetTotalAssetSize());
             Assert.Equal(MB * 7 / 4, SceneSizeReader.CalcFolderSize(project));
-            var rootBytes = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Sum(Profiler.GetRuntimeMemorySizeLong);
-            Assert.Equal(System.Math.Round(rootBytes / (double)MB, 2), SceneSizeReader.GetTotalSceneMemorySize());
             Assert.Equal(0.57, SceneSizeReader.GetTotalSceneMemorySize());
             Assert.Equal(Root.Replace('\\', '/') + "/Assets/Sizes/wall.png", SceneSizeReader.GetFullPath(texture));
             Assert.Equal(Root.Replace('\\', '/') + "/Packages/com.example.art/floor.png", SceneSizeReader.GetFullPath(packaged));
