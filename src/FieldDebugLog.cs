@@ -92,7 +92,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         {
             // ネストしているフィールドを確認
             // Check for nested fields
-            IEnumerable<HEOField> nestedField = fields.Where(x => x.transform.parent != null).Where(x => x.transform.parent.TryGetComponent<HEOField>(out _));
+            IEnumerable<HEOField> nestedField = fields.Where(x => x.transform.parent != null).Where(x => x.transform.parent.GetComponentInParent<HEOField>(true) != null);
             string title = TranslationDatabase.GetTranslation("DebugLogSystem_NestedHEOfield_Text");
             string hint = TranslationDatabase.GetTranslation("DebugLogSystem_NestedHEOfield_Hint");
             return nestedField.Select(x => CreateLogEntry(UnityEngine.LogType.Error, title, hint, x.gameObject));

@@ -110,10 +110,57 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
                 }
             }
 
+            /// <summary>
+            /// The reader decodes buffer by buffer, so the decoder keeps a character that a buffer
+            /// boundary splits for the next buffer instead of taking it as invalid.
+            /// </summary>
+            public override Decoder GetDecoder()
+            {
+                return new FallbackDecoder(this);
+            }
+
             public Encoding InternalEncoding { get { return m_internalEncoding; } }
 
             private Encoding m_internalEncoding;
             private bool m_useAnsi;
+
+            private class FallbackDecoder : Decoder
+            {
+                public FallbackDecoder(EncodingProvider provider)
+                {
+                    m_provider = provider;
+                    m_decoder = provider.m_internalEncoding.GetDecoder();
+                }
+
+                public override int GetCharCount(byte[] bytes, int index, int count)
+                {
+                    return m_decoder.GetCharCount(bytes, index, count);
+                }
+
+                public override int GetChars(byte[] bytes, int byteIndex, int byteCount, char[] chars, int charIndex)
+                {
+                    return GetChars(bytes, byteIndex, byteCount, chars, charIndex, false);
+                }
+
+                public override int GetChars(byte[] bytes, int byteIndex, int byteCount, char[] chars, int charIndex, bool flush)
+                {
+                    try
+                    {
+                        return m_decoder.GetChars(bytes, byteIndex, byteCount, chars, charIndex, flush);
+                    }
+                    catch (DecoderFallbackException)
+                    {
+                        if (m_provider.m_useAnsi) throw;
+                        m_provider.m_useAnsi = true;
+                        m_provider.m_internalEncoding = Default;
+                        m_decoder = Default.GetDecoder();
+                        return m_decoder.GetChars(bytes, byteIndex, byteCount, chars, charIndex, flush);
+                    }
+                }
+
+                private readonly EncodingProvider m_provider;
+                private Decoder m_decoder;
+            }
         }
     }
 }

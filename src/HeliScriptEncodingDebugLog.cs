@@ -97,8 +97,9 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
                 // Make it read as much as possible : If the file is larger than the buffer, the encoding will not be correctly detected
                 var buffer = new char[1024];
                 // Only the first 1024 characters are decoded, so invalid UTF-8 later in the file
-                // does not trigger the fallback and the file passes as UTF-8.
-                reader.Read(buffer, 0, buffer.Length);
+                // does not trigger the fallback and the file passes as UTF-8. A shorter file is read
+                // to its end, so a character cut off there also triggers it.
+                reader.ReadBlock(buffer, 0, buffer.Length);
 
                 // CurrentEncoding is only settled after a read, because BOM detection and the
                 // fallback both happen while decoding.

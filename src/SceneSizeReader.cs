@@ -42,7 +42,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         /// </summary>
         public static double GetTotalSceneMemorySize()
         {
-            // Only root objects of the active scene are measured, so other loaded scenes are not
+            // Only the objects of the active scene are measured, so other loaded scenes are not
             // included.
             var sizeInBytes = 0L;
             var currentScene = SceneManager.GetActiveScene();
@@ -106,8 +106,12 @@ namespace ALVERIX.VketCloudSDK.DebugLog
             }
             else if (relativePath.StartsWith("Packages"))
             {
-                // Packagesフォルダ直下の場合
-                fullPath = Application.dataPath.Replace("/Assets", "") + "/" + relativePath;
+                // Packagesフォルダ直下の場合: a package that is not embedded in the project lies in its
+                // own folder elsewhere, which the package manager resolves.
+                var package = UnityEditor.PackageManager.PackageInfo.FindForAssetPath(relativePath);
+                fullPath = package != null
+                    ? package.resolvedPath + relativePath.Substring(package.assetPath.Length)
+                    : Application.dataPath.Replace("/Assets", "") + "/" + relativePath;
             }
             else
             {
@@ -555,9 +559,9 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         /// </summary>
         private static long GetObjectSizeInBytes(GameObject obj)
         {
-            // Measures the runtime memory of each root GameObject object itself as the Profiler
-            // reports it. The totals of its children and assets are not added here.
-            return Profiler.GetRuntimeMemorySizeLong(obj);
+            // Measures the runtime memory of the root GameObject and of every object below it as
+            // the Profiler reports each. The assets they use are not added here.
+            return obj.GetComponentsInChildren<Transform>(true).Sum(child => Profiler.GetRuntimeMemorySizeLong(child.gameObject));
         }
 
         /// <summary>

@@ -43,7 +43,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
             "_DetailNormalMap",
             "_EmissionMap",
             "_EmissiveColorMap",
-            "_SpecGlossMap",
             "_OutlineWidthTexture",
             "_ReceiveShadowTexture",
             "_RimTexture",

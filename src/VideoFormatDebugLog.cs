@@ -25,9 +25,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
             foreach (var component in allCompoHEOVideoTriggers)
             {
 
-                // The same component is fetched again from its own GameObject; if several triggers
-                // share an object, the first one is checked each time.
-                var heoVideoTrigger = component.GetComponent<HEOVideoTrigger>();
+                var heoVideoTrigger = component;
 
                 if (heoVideoTrigger && heoVideoTrigger.gameObject.activeSelf)
                 {

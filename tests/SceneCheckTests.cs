@@ -145,7 +145,9 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
                 ("bom.hs", new byte[] { 0xEF, 0xBB, 0xBF, 0x61, 0x62 }),
                 ("utf16.hs", new byte[] { 0xFF, 0xFE, 0x61, 0x00 }),
                 ("invalid.hs", new byte[] { 0x61, 0xC3, 0x28, 0x62 }),
+                ("cut.hs", new byte[] { 0x61, 0xC3 }),
                 ("clean.hs", System.Text.Encoding.UTF8.GetBytes("component Main { } // é")),
+                ("long.hs", System.Text.Encoding.UTF8.GetBytes("/" + new string('é', 600))),
             })
             {
                 var script = Asset(new TextAsset(""), "Assets/Scripts/" + name, 0);
@@ -156,7 +158,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
             Check();
 
             var entries = Entries("DebugLogSystem_HeliScriptWrongEncoding_Text");
-            Assert.Equal(scripts.Take(3), entries.Select(entry => entry.ErrorObject));
+            Assert.Equal(scripts.Take(4), entries.Select(entry => entry.ErrorObject));
             Assert.All(entries, entry => Assert.Equal((LogType.Warning, LogGroup.FileName, T("DebugLogSystem_HeliScriptWrongEncoding_Hint")), (entry.LogType, entry.LogGroup, entry.Hint)));
         }
 

@@ -17,7 +17,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
         private const long MB = 1024 * 1024;
 
         [Fact]
-        public void ProjectAndSceneFiguresComeFromTheFilesAndTheRootObjects()
+        public void ProjectAndSceneFiguresComeFromTheFilesAndEverySceneObject()
         {
             OpenScene();
             var project = Pipeline.ProjectPathConfig.GetProjectFolderPath();
@@ -31,6 +31,9 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
             Object(new string('c', 300000), root);
             var texture = Texture("Assets/Sizes/wall.png", 3000);
             var packaged = Texture("Packages/com.example.art/floor.png", 5000);
+            WriteFile("Library/PackageCache/com.example.stone@1.2.0/Textures/slab.png", 7000);
+            var cached = new Texture2D(64, 64, TextureFormat.RGBA32, false);
+            UnityEditor.AssetDatabase.CreateAsset(cached, "Packages/com.example.stone/Textures/slab.png");
             Cube("Cube", root);
             Cube("Hidden", Object("Off")).transform.parent.gameObject.SetActive(false);
             Cube("Disabled").GetComponent<MeshRenderer>().enabled = false;
@@ -38,11 +41,11 @@ namespace ALVERIX.VketCloudSDK.DebugLog.Tests
 
             Assert.Equal(1.75, SceneSizeReader.GetTotalAssetSize());
             Assert.Equal(MB * 7 / 4, SceneSizeReader.CalcFolderSize(project));
-            Assert.Equal(0.57, SceneSizeReader.GetTotalSceneMemorySize());
+            Assert.Equal(1.14, SceneSizeReader.GetTotalSceneMemorySize());
             Assert.Equal(Root.Replace('\\', '/') + "/Assets/Sizes/wall.png", SceneSizeReader.GetFullPath(texture));
             Assert.Equal(Root.Replace('\\', '/') + "/Packages/com.example.art/floor.png", SceneSizeReader.GetFullPath(packaged));
             Assert.Null(SceneSizeReader.GetFullPath(new Texture2D(1, 1, TextureFormat.RGBA32, false)));
-            Assert.Equal((3000L, 5000L), (SceneSizeReader.GetFileSize(texture), SceneSizeReader.GetFileSize(packaged)));
+            Assert.Equal((3000L, 5000L, 7000L), (SceneSizeReader.GetFileSize(texture), SceneSizeReader.GetFileSize(packaged), SceneSizeReader.GetFileSize(cached)));
             File.Delete("Assets/Sizes/wall.png");
             Assert.Equal(0, SceneSizeReader.GetFileSize(texture));
             Assert.Equal(12 + 100, SceneSizeReader.GetTotalTriangles());

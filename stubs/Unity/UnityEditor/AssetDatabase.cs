@@ -286,3 +286,33 @@ namespace UnityEditor
         }
     }
 }
+
+namespace UnityEditor.PackageManager
+{
+    /// <summary>
+    /// A package of the project: embedded in Packages/, or kept in Library/PackageCache/ as
+    /// name@version.
+    /// </summary>
+    public sealed class PackageInfo
+    {
+        public string assetPath { get; private set; }
+
+        public string resolvedPath { get; private set; }
+
+        /// <summary>
+        /// The package that holds the asset path, or null when no folder of it is found.
+        /// </summary>
+        public static PackageInfo FindForAssetPath(string assetPath)
+        {
+            var parts = assetPath.Split('/');
+            if (parts.Length < 2 || parts[0] != "Packages")
+            {
+                return null;
+            }
+            var embedded = "Packages/" + parts[1];
+            var folder = Directory.Exists(embedded) ? embedded
+                : Directory.Exists("Library/PackageCache") ? Directory.GetDirectories("Library/PackageCache", parts[1] + "@*").FirstOrDefault() : null;
+            return folder == null ? null : new PackageInfo { assetPath = embedded, resolvedPath = Path.GetFullPath(folder) };
+        }
+    }
+}

@@ -138,12 +138,16 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
+        /// <summary>
+        /// The first component on this object or an ancestor; inactive objects are skipped unless
+        /// asked for.
+        /// </summary>
+        public T GetComponentInParent<T>(bool includeInactive = false)
         {
             for (var current = transform; current != null; current = current.parent)
             {
                 var component = current.gameObject.GetComponent<T>();
-                if (component != null)
+                if (component != null && (includeInactive || current.gameObject.activeInHierarchy))
                 {
                     return component;
                 }
@@ -192,6 +196,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return gameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public T GetComponentInParent<T>(bool includeInactive = false)
+        {
+            return gameObject.GetComponentInParent<T>(includeInactive);
         }
     }
 
