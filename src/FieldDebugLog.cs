@@ -101,11 +101,11 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         {
             // フィールドにMeshまたはColliderが存在しているか確認
             // Check if mesh or collider is present in the field
-            var noPolyonCountField = CollectFieldsHaveCollider(fields);
+            var noPolygonCountFields = CollectFieldsHaveCollider(fields);
 
             string title = TranslationDatabase.GetTranslation("HEOExporter_EmptyObject");
             string hint = TranslationDatabase.GetTranslation("HEOExporter_EmptyObjectMessage");
-            return noPolyonCountField.Select(x => CreateLogEntry(UnityEngine.LogType.Warning, title, hint, x.gameObject));
+            return noPolygonCountFields.Select(x => CreateLogEntry(UnityEngine.LogType.Warning, title, hint, x.gameObject));
         }
         private IEnumerable<LogEntry> CollectLogsFieldHasNoMesh(IEnumerable<HEOField> fields)
         {

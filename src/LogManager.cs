@@ -102,14 +102,14 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         private void RunCheck()
         {
 
-            foreach (var scene in SceneChecks)
+            foreach (var check in SceneChecks)
             {
                 // One failing check is logged to the Unity console and skipped; the others still
                 // run.
                 try
                 {
                     // Retrieve and add new logs to the existing logs list.
-                    Logs.AddRange(scene.OnVketCheckRun(Data));
+                    Logs.AddRange(check.OnVketCheckRun(Data));
                 }
                 catch (Exception ex)
                 {

@@ -18,8 +18,8 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         public IEnumerable<LogEntry> OnVketCheckRun(DebugLogData data)
         {
             List<LogEntry> result = new List<LogEntry>();
-            var mesFilters = DebugLogDataHelper.GetAllComponentsInScene<MeshFilter>();
-            foreach (var mf in mesFilters)
+            var meshFilters = DebugLogDataHelper.GetAllComponentsInScene<MeshFilter>();
+            foreach (var mf in meshFilters)
             {
                 // Same Preview and EditorOnly exclusion as the other scene checks.
                 if (mf.gameObject.name == "Preview" || mf.gameObject.name == "PreviewObject"

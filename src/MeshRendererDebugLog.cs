@@ -21,8 +21,8 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         public IEnumerable<LogEntry> OnVketCheckRun(DebugLogData data)
         {
             List<LogEntry> result = new List<LogEntry>();
-            var rendererRenderers = DebugLogDataHelper.GetAllComponentsInScene<Renderer>();
-            foreach (var renderer in rendererRenderers)
+            var renderers = DebugLogDataHelper.GetAllComponentsInScene<Renderer>();
+            foreach (var renderer in renderers)
             {
                 // Same Preview and EditorOnly exclusion as the other checks.
                 if (renderer.gameObject.name == "Preview" || renderer.gameObject.name == "PreviewObject"
@@ -123,14 +123,14 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                     result.Add(newEntry);
                 }
 
-                TilemapRenderer tilemapRenderers = renderer.GetComponent<TilemapRenderer>();
-                if (tilemapRenderers && tilemapRenderers.gameObject.activeInHierarchy)
+                TilemapRenderer tilemapRenderer = renderer.GetComponent<TilemapRenderer>();
+                if (tilemapRenderer && tilemapRenderer.gameObject.activeInHierarchy)
                 {
                     LogEntry newEntry = new LogEntry(LogType.Warning, LogGroup.MeshRenderer,
                         TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_TilemapRenderer"),
                         TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_RenderNotSupportedHint"),
                         System.DateTime.Now,
-                        tilemapRenderers);
+                        tilemapRenderer);
                     result.Add(newEntry);
                 }
 

@@ -33,7 +33,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                 typeof(HEOCamera),
             };
 
-            var collectedComponents = new List<GameObject>();
+            var collectedObjects = new List<GameObject>();
 
             // シーン内のすべてのコンポーネントを取得
             foreach (var target in checkTargets)
@@ -41,10 +41,10 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                 // FindObjectsOfType returns active objects only, so inactive duplicates are not
                 // compared.
                 var components = Object.FindObjectsOfType(target) as Component[];
-                collectedComponents.AddRange(components.Select(component => component.gameObject));
+                collectedObjects.AddRange(components.Select(component => component.gameObject));
             }
             // An object with two listed components is collected twice, so each object is kept once.
-            var duplicatedItemGroups = collectedComponents
+            var duplicatedItemGroups = collectedObjects
                 .Distinct()
                 .GroupBy(obj => obj.name);
             

@@ -89,7 +89,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         /// A failed TryParse leaves a default id, and the lookup then gives null, so the list can
         /// hold nulls.
         /// </summary>
-        private static Shader GetShadetWithGlobalObjectId(string id)
+        private static Shader GetShaderWithGlobalObjectId(string id)
         {
             // The parse result is ignored. Only the lookup below decides the returned shader.
             UnityEditor.GlobalObjectId.TryParse(id , out var globalObjectId);
@@ -124,14 +124,14 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         /// </summary>
         public static List<Shader> BUILD_IN_SHADER = new List<Shader>()
         {
-            GetShadetWithGlobalObjectId(STANDARD_SHADER_GLOBAL_OBJECT_ID),
-            GetShadetWithGlobalObjectId(STANDARD_SPECULAR_SETUP_GLOBAL_OBJECT_ID),
-            GetShadetWithGlobalObjectId(AUTODESK_INTERACTIVE_SETUP_GLOBAL_OBJECT_ID),
-            GetShadetWithGlobalObjectId(UNLIT_TEXTURE_SETUP_GLOBAL_OBJECT_ID),
-            GetShadetWithGlobalObjectId(UNLIT_COLOR_GLOBAL_OBJECT_ID),
-            GetShadetWithGlobalObjectId(UNLIT_TRANSPARENT_SETUP_GLOBAL_OBJECT_ID),
-            GetShadetWithGlobalObjectId(UNLIT_TRANSPARENT_CUTOUT_SETUP_GLOBAL_OBJECT_ID),
-            GetShadetWithGlobalObjectId(MOBILE_UNLIT_SETUP_GLOBAL_OBJECT_ID)
+            GetShaderWithGlobalObjectId(STANDARD_SHADER_GLOBAL_OBJECT_ID),
+            GetShaderWithGlobalObjectId(STANDARD_SPECULAR_SETUP_GLOBAL_OBJECT_ID),
+            GetShaderWithGlobalObjectId(AUTODESK_INTERACTIVE_SETUP_GLOBAL_OBJECT_ID),
+            GetShaderWithGlobalObjectId(UNLIT_TEXTURE_SETUP_GLOBAL_OBJECT_ID),
+            GetShaderWithGlobalObjectId(UNLIT_COLOR_GLOBAL_OBJECT_ID),
+            GetShaderWithGlobalObjectId(UNLIT_TRANSPARENT_SETUP_GLOBAL_OBJECT_ID),
+            GetShaderWithGlobalObjectId(UNLIT_TRANSPARENT_CUTOUT_SETUP_GLOBAL_OBJECT_ID),
+            GetShaderWithGlobalObjectId(MOBILE_UNLIT_SETUP_GLOBAL_OBJECT_ID)
         };
         
         /// <summary>

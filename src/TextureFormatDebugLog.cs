@@ -503,8 +503,8 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
         /// lightmap; with no lightmaps this always returns false.
         /// </summary>
         private bool IsLightMap(Texture texture, string extension) {
-            foreach (var lightmaps in LightmapSettings.lightmaps) {
-                if (texture == lightmaps.lightmapColor || texture == lightmaps.lightmapDir || extension == ".exr") {
+            foreach (var lightmap in LightmapSettings.lightmaps) {
+                if (texture == lightmap.lightmapColor || texture == lightmap.lightmapDir || extension == ".exr") {
                     return true;
                 }
             }
@@ -522,13 +522,12 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
             Scene scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 
             // Get details of all resource files used in the current scene.
-            string[] GUIDs = AssetDatabase.GetDependencies(scene.path, true);
+            string[] dependencyPaths = AssetDatabase.GetDependencies(scene.path, true);
 
             // Check details of each resource file and output log if the size exceeds the standard value.
-            foreach (string guid in GUIDs) {
-                // Despite the variable name, GetDependencies returns asset paths, and each one is
-                // loaded as a Texture. Non-texture assets load as null.
-                Texture targetTexture = AssetDatabase.LoadAssetAtPath<Texture>(guid);
+            foreach (string dependencyPath in dependencyPaths) {
+                // Each asset path is loaded as a Texture. Non-texture assets load as null.
+                Texture targetTexture = AssetDatabase.LoadAssetAtPath<Texture>(dependencyPath);
                 if (targetTexture != null) {
                     if (tex2Length.ContainsKey(targetTexture)) {
                         // For example, a 3145728-byte file adds 3.0 to the total.

@@ -21,12 +21,9 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         public IEnumerable<LogEntry> OnVketCheckRun(DebugLogData data)
         {
             var logList = new List<LogEntry>();
-            var allCompoHEOVideoTriggers = DebugLogDataHelper.GetAllComponentsInScene<HEOVideoTrigger>();
-            foreach (var component in allCompoHEOVideoTriggers)
+            var heoVideoTriggers = DebugLogDataHelper.GetAllComponentsInScene<HEOVideoTrigger>();
+            foreach (var heoVideoTrigger in heoVideoTriggers)
             {
-
-                var heoVideoTrigger = component;
-
                 if (heoVideoTrigger && heoVideoTrigger.gameObject.activeSelf)
                 {
                     if (heoVideoTrigger.isVideoClipAttachable)
