@@ -47,7 +47,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
                             // Every non-.meta file in the asset's folder is checked, not just the
                             // referenced file, and a folder with three bad names gives three
                             // entries that all point at the same asset.
-                            var siblings = Directory.GetFiles((new DirectoryInfo(Directory.GetParent(path).ToString())).ToString(), "*.*").Where(file => !file.EndsWith(".meta"));
+                            var siblings = Directory.GetFiles(Directory.GetParent(path).ToString(), "*.*").Where(file => !file.EndsWith(".meta"));
 
                             foreach(string sib in siblings) {
                                 var filename = Path.GetFileName(sib);
@@ -245,7 +245,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
 
                         if (heoParticle.hep != null) {
                             var path = System.IO.Path.GetFullPath(AssetDatabase.GetAssetPath(heoParticle.hep));
-                            var siblings = Directory.GetFiles((new DirectoryInfo(Directory.GetParent(path).ToString())).ToString(), "*.*").Where(file => !file.EndsWith(".meta"));
+                            var siblings = Directory.GetFiles(Directory.GetParent(path).ToString(), "*.*").Where(file => !file.EndsWith(".meta"));
 
                             foreach(string sib in siblings) {
                                 var filename = Path.GetFileName(sib);

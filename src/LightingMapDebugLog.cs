@@ -110,11 +110,11 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                 list.Add(newEntry);
             }
             
-            // Only RGB24, RGBA32 or a raw value of -1 pass. Any other format, compressed or not,
-            // is reported with its enum name in the hint.
+            // Only RGB24, RGBA32 or Automatic pass. Any other format, compressed or not, is
+            // reported with its enum name in the hint.
             if (settingsReal.format != TextureImporterFormat.RGB24 &&
                 settingsReal.format != TextureImporterFormat.RGBA32 &&
-                (int)settingsReal.format != -1)
+                settingsReal.format != TextureImporterFormat.Automatic)
             {
                 var message = TranslationDatabase.GetTranslation("DebugConsole_LightMap_UnsupportedLightMapMessage");
                 var hint = TranslationDatabase.GetTranslation("DebugConsole_LightMap_UnsupportedLightMapHint");

@@ -74,7 +74,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         {
             // Counts every component of the type found in the scene; one instance is enough to
             // pass.
-            return DebugLogDataHelper.GetAllComponentsInScene<T>().ToList().Count == 0;
+            return DebugLogDataHelper.GetAllComponentsInScene<T>().Count == 0;
         }
 
         private LogEntry CreateLogEntry(string messageKey, string hintKey, string url)

@@ -1528,9 +1528,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         /// </summary>
         public static double GetWorldObjectAudioFileSize()
         {
-            // The total is kept as a double of raw bytes and cast back to long at the end. This is
-            // exact for file sizes below 2^53 bytes.
-            var totalSize = 0.0;
+            var totalSize = 0L;
             var bgmCount = 0;
             var seCount = 0;
             var audioCount = 0;
@@ -1593,7 +1591,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                 Debug.LogError($"[Audio Debug] エラーが発生しました: {e.Message}\n{e.StackTrace}");
             }
 
-            return FormatBytesToMB((long)totalSize);
+            return FormatBytesToMB(totalSize);
         }
 
         /// <summary>

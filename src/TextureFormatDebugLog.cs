@@ -374,7 +374,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
             // textures.
             SceneTextureCheck(tex2Length, results);
 
-            // Return no results
             return results;
         }
         

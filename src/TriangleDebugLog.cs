@@ -92,9 +92,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
             else if(settings.Language == SystemLanguage.Japanese)
                 errorPageUrl = "https://docs.unity3d.com/ja/current/Manual/mesh-compression.html";
 
-            // This is the count shown to the user as the current value in the hint text.
-            int countNum = triangles;
-
             // The thresholds are checked from highest first, so at most one entry is returned; a
             // count of exactly MAX_COUNT gets only the recommendation warning.
             if (triangles > MAX_COUNT)
@@ -104,7 +101,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
                         LogType.Warning // 警告に指定
                         , LogGroup.MeshRenderer // グループを指定
                         , TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_MaxPolygonNumberMessage") // 表題
-                        , TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_MaxPolygonNumberHint").Replace('@',',') + string.Format("\n{0}: {1}", TranslationDatabase.GetTranslation("DebugConsole_CurrentSetting"), countNum) // 詳細
+                        , TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_MaxPolygonNumberHint").Replace('@',',') + string.Format("\n{0}: {1}", TranslationDatabase.GetTranslation("DebugConsole_CurrentSetting"), triangles) // 詳細
                         , System.DateTime.Now // ログの日付
                         , errorPageUrl
                     )
@@ -117,7 +114,7 @@ namespace ALVERIX.VketCloudSDK.DebugLog {
                         LogType.Warning // 警告に指定
                         , LogGroup.MeshRenderer // グループを指定
                         , TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_RecPolygonNumberMessage") // 表題
-                        , TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_RecPolygonNumberHint") + string.Format("\n{0}: {1}", TranslationDatabase.GetTranslation("DebugConsole_CurrentSetting"), countNum) // 詳細
+                        , TranslationDatabase.GetTranslation("DebugConsole_MeshRenderer_RecPolygonNumberHint") + string.Format("\n{0}: {1}", TranslationDatabase.GetTranslation("DebugConsole_CurrentSetting"), triangles) // 詳細
                         , System.DateTime.Now // ログの日付
                         , errorPageUrl
                     )
