@@ -570,8 +570,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         public static double GetHrmFileSize()
         {
             var totalSize = 0L;
-            var heoObjectCount = 0;
-            var hrmFileFoundCount = 0;
 
             try
             {
@@ -589,7 +587,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                         // EmissiveModeのデータがない場合は処理しない
                         if (tmp.@object == null || string.IsNullOrEmpty(tmp.@object.filename_png)) continue;
 
-                        heoObjectCount++;
 
                         // These fallback paths are tried only when filename_png does not resolve
                         // directly. Each is again passed through the .hrm resolver, so names that
@@ -608,7 +605,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                         var hrmFilePath = GetHrmFilePath(tmp.@object.filename_png);
                         if (!string.IsNullOrEmpty(hrmFilePath))
                         {
-                            hrmFileFoundCount++;
                             var hrmFileSize = GetHrmFileSizeByPath(hrmFilePath);
                             totalSize += hrmFileSize;
                         }
@@ -619,7 +615,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                                 var tryResolve = GetHrmFilePath(candidatePath);
                                 if (!string.IsNullOrEmpty(tryResolve))
                                 {
-                                    hrmFileFoundCount++;
                                     var hrmFileSize = GetHrmFileSizeByPath(tryResolve);
                                     totalSize += hrmFileSize;
                                     // Stops at the first candidate found, so each HEOObject adds
@@ -996,8 +991,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         private static double GetWorldObjectHrmFileSize(GameObject worldObject)
         {
             var totalSize = 0L;
-            var heoObjectCount = 0;
-            var hrmFileFoundCount = 0;
 
             try
             {
@@ -1012,12 +1005,10 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                         // EmissiveModeのデータがない場合は処理しない
                         if (heoObject.@object == null || string.IsNullOrEmpty(heoObject.@object.filename_png)) continue;
 
-                        heoObjectCount++;
 
                         var hrmFilePath = GetHrmFilePath(heoObject.@object.filename_png);
                         if (!string.IsNullOrEmpty(hrmFilePath))
                         {
-                            hrmFileFoundCount++;
                             var hrmFileSize = GetHrmFileSizeByPath(hrmFilePath);
                             totalSize += hrmFileSize;
                         }
@@ -1148,8 +1139,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         public static double GetAvatarsHrmFileSize()
         {
             var totalSize = 0L;
-            var avatarSettingCount = 0;
-            var hrmFileFoundCount = 0;
 
             try
             {
@@ -1179,7 +1168,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                             {
                                 if (avatar == null) continue;
 
-                                avatarSettingCount++;
                                 Debug.Log($"[Avatars HRM Debug] アバター検査: ID={avatar.id}");
 
                                 // AvatarFileのfilename_pngからHRMファイルを取得
@@ -1189,7 +1177,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                                     var hrmFilePath = GetHrmFilePath(avatar.filename_png);
                                     if (!string.IsNullOrEmpty(hrmFilePath))
                                     {
-                                        hrmFileFoundCount++;
                                         var hrmFileSize = GetHrmFileSizeByPath(hrmFilePath);
                                         totalSize += hrmFileSize;
                                         Debug.Log(
@@ -1529,9 +1516,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         public static double GetWorldObjectAudioFileSize()
         {
             var totalSize = 0L;
-            var bgmCount = 0;
-            var seCount = 0;
-            var audioCount = 0;
 
             try
             {
@@ -1554,7 +1538,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                         // components.
                         if (heoAudio?.audioClip != null)
                         {
-                            audioCount++;
                             var audioSize = GetFileSize(heoAudio.audioClip);
                             totalSize += audioSize;
 
@@ -1562,13 +1545,11 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                             // added to the total.
                             if (heoAudio.audioType == HEOAudio.AudioType.BGM)
                             {
-                                bgmCount++;
                                 Debug.Log(
                                     $"[Audio Debug] BGMファイル: {heoAudio.audioClip.name}, サイズ: {audioSize} bytes ({FormatBytesToMB(audioSize)}MB)");
                             }
                             else if (heoAudio.audioType == HEOAudio.AudioType.SE)
                             {
-                                seCount++;
                                 Debug.Log(
                                     $"[Audio Debug] SEファイル: {heoAudio.audioClip.name}, サイズ: {audioSize} bytes ({FormatBytesToMB(audioSize)}MB)");
                             }
@@ -1838,9 +1819,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
         public static double GetAvatarSettingHemFileSize()
         {
             var totalSize = 0L;
-            var avatarSettingCount = 0;
-            var hemFileFoundCount = 0;
-            var motionHemFileCount = 0;
 
             try
             {
@@ -1869,7 +1847,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                             {
                                 if (avatar == null) continue;
 
-                                avatarSettingCount++;
                                 Debug.Log($"[Avatar HEM Debug] アバター検査: ID={avatar.id}");
 
                                 // AvatarFileのemotionsからHEMファイルを取得
@@ -1885,7 +1862,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                                         // avatars or blocks is counted each time.
                                         if (customEmotion?.hem != null)
                                         {
-                                            hemFileFoundCount++;
                                             var hemFileSize = GetFileSize(customEmotion.hem);
                                             totalSize += hemFileSize;
                                             Debug.Log(
@@ -1903,7 +1879,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                                     {
                                         if (motionBlock?.hem != null)
                                         {
-                                            motionHemFileCount++;
                                             var hemFileSize = GetFileSize(motionBlock.hem);
                                             totalSize += hemFileSize;
                                             Debug.Log(
@@ -2104,8 +2079,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
             if (worldObject == null) return 0.0;
 
             var totalSize = 0L;
-            var fileCount = 0;
-            var fileFoundCount = 0;
 
             try
             {
@@ -2121,13 +2094,10 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                         var targetFile = fileSelector(heoObject);
                         if (targetFile == null) continue;
 
-                        fileCount++;
                         var fileSize = GetFileSize(targetFile);
-                        // Files that are missing or unresolvable give 0 and are not counted as
-                        // found, but they are still counted in fileCount.
+                        // Files that are missing or unresolvable give 0 and add nothing.
                         if (fileSize > 0)
                         {
-                            fileFoundCount++;
                             totalSize += fileSize;
                         }
                     }
@@ -2151,8 +2121,6 @@ namespace ALVERIX.VketCloudSDK.DebugLog
             where T : UnityEngine.Object
         {
             var totalSize = 0L;
-            var heoObjectCount = 0;
-            var fileFoundCount = 0;
 
             try
             {
@@ -2174,11 +2142,9 @@ namespace ALVERIX.VketCloudSDK.DebugLog
                         var targetFile = fileSelector(tmp);
                         if (targetFile != null)
                         {
-                            heoObjectCount++;
                             var fileSize = GetFileSize(targetFile);
                             if (fileSize > 0)
                             {
-                                fileFoundCount++;
                                 totalSize += fileSize;
                             }
                         }
